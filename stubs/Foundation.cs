@@ -56,6 +56,8 @@ namespace MonoMac.Foundation
 
 	public class NSUrl (string urlString) : NSObject
 	{
+		public NSUrl (string path, bool isDir) : this (new Uri (path).AbsoluteUri) { }
+
 		public string AbsoluteString => urlString;
 	}
 

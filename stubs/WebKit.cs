@@ -33,13 +33,13 @@ namespace MonoMac.WebKit
 		public event EventHandler FinishedLoad;
 
 		public void LoadData (NSData data, string mimeType, string textEncodingName, NSUrl baseUrl) => Load (File.ReadAllText (data.Path, Encoding.GetEncoding (textEncodingName)));
-		public void LoadRequest (NSUrlRequest request) => Load (File.ReadAllText (new Uri (request.Url.AbsoluteString).LocalPath));
+		public void LoadRequest (NSUrlRequest request) => Load (request.Url.AbsoluteString.StartsWith ("file:") ? File.ReadAllText (new Uri (request.Url.AbsoluteString).LocalPath) : null);
 
 		void Load (string html)
 		{
 			var load = ++loads;
 			NSRunLoop.Schedule (0, () => {
-				if (load != loads)
+				if (load != loads || html == null)
 					return;
 				document = BrowsingContext.New (Configuration.Default.With (scripting)).OpenAsync (r => r.Content (html)).Result;
 				engine = scripting.GetOrCreateJint (document);

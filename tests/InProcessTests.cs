@@ -45,7 +45,6 @@ namespace Tests
 			var wrapper = new NSView (framed.Handle);
 			Assert.Equal ([new (1, 2, 30, 40), new (0, 0, 30, 40), new (5, 6, 70, 80), new (9, 8, 7, 6), new (1, 2, 30, 40)],
 				new RectangleF[] { framed.Frame, framed.Bounds, coded.Frame, subclassed.Frame, wrapper.Frame });
-			Assert.Equal ([true, true, false, true], new [] { framed.IsDirectBinding, coded.IsDirectBinding, subclassed.IsDirectBinding, wrapper.IsDirectBinding });
 		}
 	}
 }

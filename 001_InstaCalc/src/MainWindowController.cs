@@ -59,7 +59,7 @@ namespace InstaCalc
 			var htmlFile = NSBundle.MainBundle.PathForResource ("embed", "html");
 			var htmlData = NSData.FromFile (htmlFile);
 			WebView.MainFrame.LoadData (htmlData, "text/html", "UTF-8", new NSUrl (NSBundle.MainBundle.BundlePath));
-			WebView.MainFrame.LoadRequest (new NSUrlRequest (new NSUrl (htmlFile)));
+			WebView.MainFrame.LoadRequest (new NSUrlRequest (new NSUrl (htmlFile, false)));
 			
 			// Delegate a context menus
 			this.WebView.UIGetContextMenuItems = delegate {
