@@ -86,7 +86,7 @@ namespace InstaCalc
 			var titleButtonsView = button.Superview;
 			// Keeps the share button's x and size, aligning its y 4 points below the close
 			// button's y.
-			ShareButton.Frame = new System.Drawing.RectangleF ( ShareButton.Frame.Location.X,
+			ShareButton.Frame = new RectangleF ( ShareButton.Frame.Location.X,
 			                        button.Frame.Y - 4,
 			                        ShareButton.Bounds.Width,
 			                        ShareButton.Bounds.Height);
