@@ -127,12 +127,12 @@ namespace InstaCalc
 		
 		public void HelpClick ()
 		{
-			var url = "http://calculator-site.example/app/help?platform=OSX";
+			var url = "http://calculator-site.example/app/help?platform=" + platform;
 			NSWorkspace.SharedWorkspace.OpenUrl (new NSUrl (url));
 		}
 		public void FeedbackClick ()
 		{
-			var url = "http://calculator-site.example/app/feedback?platform=OSX";
+			var url = "http://calculator-site.example/app/feedback?platform=" + platform;
 			NSWorkspace.SharedWorkspace.OpenUrl (new NSUrl (url));
 		}
 		public void ClearRows ()
