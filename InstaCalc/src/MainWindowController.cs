@@ -141,7 +141,7 @@ namespace InstaCalc
 		}
 		#endregion
 		
-		#region compose / Restore
+		#region Save / Restore
 		public void LoadPreferences ()
 		{
 			var savedState = NSUserDefaults.StandardUserDefaults.StringForKey("default_calc");
